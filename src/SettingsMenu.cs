@@ -29,9 +29,9 @@ public class SettingsMenu : MonoBehaviour
         backColor.a = 0;
         BackButton.transform.GetChild(0).GetComponent<Image>().color = backColor;
 
-        // The title takes the back button's colour with alpha zero, so its own tint is replaced by
-        // that colour.
-        TitleImage.color = backColor;
+        Color titleColor = TitleImage.color;
+        titleColor.a = 0;
+        TitleImage.color = titleColor;
 
         
         StartCoroutine(AnimateFade(BackButton.transform.GetChild(0).GetComponent<Image>(), 1f, .5f, 0f));
