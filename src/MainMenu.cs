@@ -36,11 +36,13 @@ public class MainMenu : MonoBehaviour
         // This key has no zero padding, unlike the finished-level keys.
         int starsLastLevel = Game.Get().GetIntegerForKey(Game.STARS_FOR_LEVEL + "" + 60);
 
-        // Once level 60 has stars, progress moves to 61 and the label shows 61.
+        // Once level 60 has stars, progress and the last played level move to 61 and the label shows 61.
         if (overallLevel == 60 && starsLastLevel > 0)
         {
             Game.Get().SetIntegerForKey(Game.PROGRESS_OVERALL, 61);
             Game.Get().PushToCloud(Game.PROGRESS_OVERALL, 61);
+            Game.Get().SetIntegerForKey(Game.LAST_PLAYED_LEVEL, 61);
+            Game.Get().PushToCloud(Game.LAST_PLAYED_LEVEL, 61);
             Game.Get().flush();
 
             lastLevel = 61;

@@ -143,7 +143,7 @@ public class MenuControl : MonoBehaviour
 		int level = Game.Get().GetIntegerForKey(Game.LAST_PLAYED_LEVEL, 1);
 		StartCoroutine(LoadLevelDelayed(level, "", 1.1f));
 		StartCoroutine(AnimateShowLevelFinishedUI(FinishedUI, 1.0f, 0.0f, 0.25f, 0));
-		StartCoroutine(AnimateReload(FinishedUI.GetChild(5).GetComponent<RectTransform>(), 0.6f, 180, 0.6f));
+		StartCoroutine(AnimateReload(FinishedUI.GetChild(3).GetComponent<RectTransform>(), 0.6f, 180, 0.6f));
 		Camera.main.GetComponent<CameraControl>().StartRestartAnimation();
 	}
 
@@ -302,8 +302,8 @@ public class MenuControl : MonoBehaviour
 			t += Time.deltaTime / duration;
 		}
 		cg.alpha = toAlpha;
-		cg.interactable = true;
-		cg.blocksRaycasts = true;
+		cg.interactable = toAlpha > 0;
+		cg.blocksRaycasts = toAlpha > 0;
 	}
     #endregion
 

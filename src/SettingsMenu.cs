@@ -59,7 +59,8 @@ public class SettingsMenu : MonoBehaviour
     public void ShowShare()
     {
         MusicManagerControl.Get().PlayButton();
-        GetComponent<NativeShare>().ShareLink();
+        ShareHolder.blocksRaycasts = true;
+        StartCoroutine(AnimateFadeHolder(ShareHolder, 0f, 1f, .5f, 0f));
     }
     public void Share()
     {
