@@ -23,6 +23,7 @@ public class MainMenu : MonoBehaviour
     public Button SocialMediaButton;
 
     public CanvasGroup AndroidHolder;
+    IEnumerator androidFade;
 
     // Use this for initialization
     void Start ()
@@ -283,17 +284,24 @@ public class MainMenu : MonoBehaviour
         if(Input.GetKeyDown(KeyCode.Escape))
         {
             // Escape toggles the exit panel; interactable tracks whether the panel is open.
+            // A fade still running from the last press stops, and the new one continues from there.
+            if (androidFade != null)
+            {
+                StopCoroutine(androidFade);
+            }
             if (!AndroidHolder.interactable)
             {
                 AndroidHolder.interactable = true;
                 AndroidHolder.blocksRaycasts = true;
-                StartCoroutine(AnimateFade(AndroidHolder, 1f, 0.25f));
+                androidFade = AnimateFade(AndroidHolder, 1f, 0.25f);
+                StartCoroutine(androidFade);
             }
             else
             {
                 AndroidHolder.interactable = false;
                 AndroidHolder.blocksRaycasts = false;
-                StartCoroutine(AnimateFade(AndroidHolder, 0f, 0.25f));
+                androidFade = AnimateFade(AndroidHolder, 0f, 0.25f);
+                StartCoroutine(androidFade);
             }
             
             

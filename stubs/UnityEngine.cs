@@ -131,6 +131,8 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine) => Host.Start(this, routine);
 
+        public void StopCoroutine(IEnumerator routine) => Host.Stop(this, routine);
+
         public void StopAllCoroutines() => Host.Stop(this);
 
         public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.time + time));
@@ -411,7 +413,8 @@ namespace UnityEngine
             Resume(routine);
         }
 
-        internal static void Stop(MonoBehaviour owner) => routines.FindAll(r => r.owner == owner).ForEach(r => r.done = true);
+        internal static void Stop(MonoBehaviour owner, IEnumerator body = null) =>
+            routines.FindAll(r => r.owner == owner && (body == null || r.body == body)).ForEach(r => r.done = true);
 
         static void Resume(Routine routine)
         {
