@@ -37,7 +37,7 @@ public class MenuControl : MonoBehaviour
     
 	void Start()
 	{
-		audioSource = gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
+		audioSource = gameObject.AddComponent<AudioSource>();
 		audioSource.loop = false;
 		audioSource.playOnAwake = false;
 		audioSource.Stop();
@@ -86,7 +86,7 @@ public class MenuControl : MonoBehaviour
 	public void LoadLastLevelAgain()
 	{
 		selectedLevel = Game.Get().GetIntegerForKey(Game.LAST_PLAYED_LEVEL, 1);
-		SceneManager.LoadSceneAsync((selectedLevel));
+		SceneManager.LoadSceneAsync(selectedLevel);
 	}
 
 	public void LoadRatingScene()
@@ -225,7 +225,7 @@ public class MenuControl : MonoBehaviour
 		for (int i = 0; i < starsOverall; i++)
 		{
 			StartCoroutine(AnimateFadeAndScale(FinishedUI.GetChild(4).GetChild(i).GetComponent<Image>(), lightColor, lightColor2, scale2, scale1, 0.5f, i * 0.5f + 0.8f));
-			StartCoroutine(PlaySoundDelayed(i, (float)i * 0.5f + 0.8f));
+			StartCoroutine(PlaySoundDelayed(i, i * 0.5f + 0.8f));
 		}
 		
 		FinishedUI.GetChild(4).GetChild(3).GetComponent<Text>().text = "-  " + curLevel + "  -";
@@ -377,11 +377,11 @@ public class MenuControl : MonoBehaviour
 		yield return new WaitForSeconds(delay);
 		if (LevelNumber < 0)
 		{
-			SceneManager.LoadScene((LevelName));
+			SceneManager.LoadScene(LevelName);
 		}
 		else
 		{
-			SceneManager.LoadScene((LevelNumber));
+			SceneManager.LoadScene(LevelNumber);
 		}
 	}
 

@@ -44,7 +44,7 @@ public class MusicManagerControl : MonoBehaviour
 
     AudioSource AddSource(bool loop)
     {
-        AudioSource source = gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
+        AudioSource source = gameObject.AddComponent<AudioSource>();
         source.loop = loop;
         source.playOnAwake = false;
         return source;

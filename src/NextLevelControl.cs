@@ -27,6 +27,6 @@ public class NextLevelControl : MonoBehaviour
     public void loadScene()
     {
         LevelGeneratorControl.increaseLevelIndex();
-        SceneManager.LoadScene((SceneManager.GetActiveScene().name));
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 }

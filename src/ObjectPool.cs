@@ -29,7 +29,7 @@ public class ObjectPool : MonoBehaviour
         {
             for (int i = 0; i < item.amountToPool; i++)
             {
-            	GameObject obj = (GameObject)Instantiate(item.objectToPool);
+            	GameObject obj = Instantiate(item.objectToPool);
                 obj.SetActive(false);
                 pooledObjects.Add(obj);
             }

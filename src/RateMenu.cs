@@ -69,11 +69,11 @@ public class RateMenu : MonoBehaviour
 
 		if (level < 0)
 		{
-			SceneManager.LoadScene((name));
+			SceneManager.LoadScene(name);
 		}
 		else
 		{
-			SceneManager.LoadScene((level));
+			SceneManager.LoadScene(level);
 		}
     }
 	

@@ -102,7 +102,7 @@ public class SettingsMenu : MonoBehaviour
     {
         MusicManagerControl.Get().PlayButton();
         
-        if((NativeFacebook.IsFacebookAppInstalled()))
+        if(NativeFacebook.IsFacebookAppInstalled())
         {
             Application.OpenURL("fb://profile/000000000000000");
         }
