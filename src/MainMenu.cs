@@ -80,7 +80,7 @@ public class MainMenu : MonoBehaviour
         StartCoroutine(LoadLevelDelayed(level,"", 1.1f));
         StartCoroutine(AnimateFade(Holder, 0f, 0.3f));
 
-        player.gameObject.transform.parent.eulerAngles = new Vector3(0,90,0);
+        player.transform.parent.eulerAngles = new Vector3(0,90,0);
         player.GetComponent<Animator>().SetBool("Finished", true);
 
         StartCoroutine(AnimateStart(StartButtonText, 8f, .5f));
@@ -169,9 +169,8 @@ public class MainMenu : MonoBehaviour
         Vector2 fromScale = rt.localScale;
         Vector2 toScale = fromScale * scale;
 
-        float durationStep = duration;
         
-        for (float t = 0; t < 1; t += Time.deltaTime / durationStep)
+        for (float t = 0; t < 1; t += Time.deltaTime / duration)
         {
             float easeT = t * t * (3.0f - 2.0f * t);
 
@@ -197,10 +196,9 @@ public class MainMenu : MonoBehaviour
         Vector2 fromScale = rt.localScale;
         Vector2 toScale = fromScale * scale;
 
-        float durationStep = duration;
 
 
-        for (float t = 0; t < 1; t += Time.deltaTime / durationStep)
+        for (float t = 0; t < 1; t += Time.deltaTime / duration)
         {
             float easeT = t * t * (3.0f - 2.0f * t);
 
@@ -232,10 +230,9 @@ public class MainMenu : MonoBehaviour
     /// Fades from the current alpha, so calling it during another fade continues smoothly from
     /// where that one stopped.
     /// </summary>
-    IEnumerator AnimateFade(CanvasGroup cg, float alpha, float duration)
+    IEnumerator AnimateFade(CanvasGroup cg, float toAlpha, float duration)
     {
         float fromAlpha = cg.alpha;
-        float toAlpha = alpha;
 
         for (float t = 0; t < 1; t += Time.deltaTime / duration)
         {

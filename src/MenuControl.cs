@@ -14,7 +14,7 @@ public class MenuControl : MonoBehaviour
 	public GameObject[] fadeOutObjects;
 
 	public GameObject levelSelectIngame;
-	public UnityEngine.UI.Button ReloadBtn;
+	public Button ReloadBtn;
 	public Text LevelNumberLabel;
 	public GameObject StepCounter;
    
@@ -202,12 +202,11 @@ public class MenuControl : MonoBehaviour
 
 
 		levelSelectIngame.GetComponent<Button>().interactable = false;
-		ReloadBtn.GetComponent<Button>().interactable = false;
+		ReloadBtn.interactable = false;
 		StepCounter.GetComponent<StepCounter>().HideStars(0f);
 		LevelNumberLabel.enabled = false;
 
 		int curLevel = SceneManager.GetActiveScene().buildIndex;
-		int starsOverall = starsThisTry;
 		
 		
 		Color lightColor = FinishedUI.GetChild(4).GetChild(0).GetComponent<Image>().color;
@@ -222,7 +221,7 @@ public class MenuControl : MonoBehaviour
 		Vector2 scale1 = FinishedUI.GetChild(4).GetChild(0).GetComponent<RectTransform>().localScale * 1.3f;
 		Vector2 scale2 = scale1 * 10;
 		
-		for (int i = 0; i < starsOverall; i++)
+		for (int i = 0; i < starsThisTry; i++)
 		{
 			StartCoroutine(AnimateFadeAndScale(FinishedUI.GetChild(4).GetChild(i).GetComponent<Image>(), lightColor, lightColor2, scale2, scale1, 0.5f, i * 0.5f + 0.8f));
 			StartCoroutine(PlaySoundDelayed(i, i * 0.5f + 0.8f));
